@@ -1,0 +1,4 @@
+using System.Windows;
+
+// The window's default template lives in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
