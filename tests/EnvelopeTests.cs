@@ -1,6 +1,8 @@
 using Jalvonex.Utilities;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class EnvelopeTests
 {
     const string Envelope = "<message><header><source-plugin-mgr name=\"SM\"><source-plugin name=\"SP\"/></source-plugin-mgr>"
