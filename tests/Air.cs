@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Test helper: gives the wireless stand-in an air file of the test's own, and connects the
+/// interface the way Windows would by itself (a profile, then a connection), so tests start from a
+/// known state.
+/// </summary>
+static class Air
+{
+    static readonly string File_ = Path.Combine(Path.GetTempPath(), "air-tests-" + Environment.UserName + ".txt");
+
+    public static void Set(params string[] lines)
+    {
+        File.WriteAllLines(File_, lines);
+        Environment.SetEnvironmentVariable("WLAN_AIR_FILE", File_);
+        IntPtr handle;
+        uint version;
+        WlanOpenHandle(2, IntPtr.Zero, out version, out handle);
+        Guid guid = Guid.Empty;
+        ManagedNativeWiFi.WiFiUtils.GetInstance().GetInterfaceGuid(ref guid);
+        WlanDisconnect(handle, ref guid, IntPtr.Zero);
+    }
+
+    /// <summary>
+    /// Saves a profile for ssid and connects with it, as Windows' auto-connection would.
+    /// </summary>
+    public static void WindowsConnects(string ssid, string auth, string cipher, string key)
+    {
+        IntPtr handle;
+        uint version, reason;
+        WlanOpenHandle(2, IntPtr.Zero, out version, out handle);
+        Guid guid = Guid.Empty;
+        ManagedNativeWiFi.WiFiUtils.GetInstance().GetInterfaceGuid(ref guid);
+        string xml = "<WLANProfile><name>" + ssid + "</name><SSIDConfig><SSID><name>" + ssid + "</name></SSID></SSIDConfig>"
+            + "<authentication>" + auth + "</authentication><encryption>" + cipher + "</encryption><keyMaterial>" + key + "</keyMaterial></WLANProfile>";
+        WlanSetProfile(handle, ref guid, 0, xml, null, true, IntPtr.Zero, out reason);
+        var parameters = new WLAN_CONNECTION_PARAMETERS { strProfile = ssid, dot11BssType = 1 };
+        WlanConnect(handle, ref guid, ref parameters, IntPtr.Zero);
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    struct WLAN_CONNECTION_PARAMETERS
+    {
+        public int wlanConnectionMode;
+        public string strProfile;
+        public IntPtr pDot11Ssid, pDesiredBssidList;
+        public int dot11BssType, dwFlags;
+    }
+
+    [DllImport("wlanapi.dll")]
+    static extern uint WlanOpenHandle(uint version, IntPtr reserved, out uint negotiated, out IntPtr handle);
+    [DllImport("wlanapi.dll")]
+    static extern uint WlanDisconnect(IntPtr handle, ref Guid guid, IntPtr reserved);
+    [DllImport("wlanapi.dll", CharSet = CharSet.Unicode)]
+    static extern uint WlanSetProfile(IntPtr handle, ref Guid guid, uint flags, string xml, string security, bool overwrite, IntPtr reserved, out uint reason);
+    [DllImport("wlanapi.dll")]
+    static extern uint WlanConnect(IntPtr handle, ref Guid guid, ref WLAN_CONNECTION_PARAMETERS parameters, IntPtr reserved);
+}
