@@ -41,7 +41,8 @@ static AccessPoint air[MAX_APS];
 static int airCount, switchOn = 1, softwareRadioOn = 1;
 static Profile profiles[MAX_PROFILES];
 static int profileCount;
-static char connectedProfile[256]; /* "" when not connected */
+static Profile current;   /* the connection's profile, a copy */
+static int connected, temporary; /* temporary: connected with a profile that is not saved */
 static const GUID interfaceGuid = { 0x4a1f5c2e, 0x1b2c, 0x4d3e, { 0x8f, 0x90, 0xa1, 0xb2, 0xc3, 0xd4, 0xe5, 0xf6 } };
 
 static const char *authNames[] = { "", "open", "shared", "WPA", "WPAPSK", "WPANone", "WPA2", "WPA2PSK" };
@@ -77,6 +78,8 @@ static void AirPath(char *path, size_t size)
     strncat(path, "/air.txt", size - strlen(path) - 1);
 }
 
+static AccessPoint *FindAp(const char *ssid);
+
 /* Reads the air again; a connection whose access point left the air, or a switch turned off, ends. */
 static void ReadAir(void)
 {
@@ -107,14 +110,7 @@ static void ReadAir(void)
         fclose(f);
     }
     if (!switchOn || !softwareRadioOn) airCount = 0;
-    if (connectedProfile[0]) {
-        int found = 0;
-        for (int p = 0; p < profileCount; p++)
-            if (strcmp(profiles[p].name, connectedProfile) == 0)
-                for (int a = 0; a < airCount; a++)
-                    if (strcmp(air[a].ssid, profiles[p].ssid) == 0) found = 1;
-        if (!found) connectedProfile[0] = 0;
-    }
+    if (connected && !FindAp(current.ssid)) connected = 0;
 }
 
 static AccessPoint *FindAp(const char *ssid)
@@ -131,9 +127,21 @@ static Profile *FindProfile(const char *name)
     return NULL;
 }
 
-static Profile *ConnectedProfile(void)
+/* WEP keys of any length are one encryption, "WEP", in a profile */
+static int SameCipher(int a, int b)
 {
-    return connectedProfile[0] ? FindProfile(connectedProfile) : NULL;
+    int wepA = a == 1 || a == 5 || a == 0x101, wepB = b == 1 || b == 5 || b == 0x101;
+    return wepA ? wepB : a == b;
+}
+
+/* Connects with profile p when its access point is in the air with the profile's authentication,
+ * cipher and, for a secured network, key; otherwise the interface ends up disconnected. */
+static void ConnectWith(const Profile *p, int isTemporary)
+{
+    AccessPoint *ap = FindAp(p->ssid);
+    connected = ap && ap->auth == p->auth && SameCipher(ap->cipher, p->cipher) && (!ap->key[0] || strcmp(ap->key, p->key) == 0);
+    current = *p;
+    temporary = isTemporary;
 }
 
 static void ToUtf8(const WCHAR *w, char *out, size_t size)
@@ -188,7 +196,7 @@ DWORD WlanEnumInterfaces(void *clientHandle, void *reserved, WLAN_INTERFACE_INFO
     l->dwNumberOfItems = 1;
     l->InterfaceInfo[0].InterfaceGuid = interfaceGuid;
     ToWide("Stand-in Wireless Adapter", l->InterfaceInfo[0].strInterfaceDescription, 256);
-    l->InterfaceInfo[0].isState = connectedProfile[0] ? state_connected : state_disconnected;
+    l->InterfaceInfo[0].isState = connected ? state_connected : state_disconnected;
     *list = l;
     return ERROR_SUCCESS;
 }
@@ -222,7 +230,7 @@ DWORD WlanQueryInterface(void *clientHandle, const GUID *guid, DWORD opCode, voi
     ReadAir();
     if (opCode == opcode_interface_state) {
         DWORD *state = malloc(sizeof *state);
-        *state = connectedProfile[0] ? state_connected : state_disconnected;
+        *state = connected ? state_connected : state_disconnected;
         *dataSize = sizeof *state;
         *data = state;
     } else if (opCode == opcode_radio_state) {
@@ -233,12 +241,12 @@ DWORD WlanQueryInterface(void *clientHandle, const GUID *guid, DWORD opCode, voi
         *dataSize = sizeof *radio;
         *data = radio;
     } else if (opCode == opcode_current_connection) {
-        Profile *p = ConnectedProfile();
-        AccessPoint *ap = p ? FindAp(p->ssid) : NULL;
+        AccessPoint *ap = connected ? FindAp(current.ssid) : NULL;
         if (!ap) return ERROR_INVALID_PARAMETER; /* as Windows answers when not connected */
         WLAN_CONNECTION_ATTRIBUTES *c = calloc(1, sizeof *c);
         c->isState = state_connected;
-        ToWide(p->name, c->strProfileName, 256);
+        c->wlanConnectionMode = temporary ? 1 : 0;
+        ToWide(current.name, c->strProfileName, 256);
         SetSsid(&c->wlanAssociationAttributes.dot11Ssid, ap->ssid);
         c->wlanAssociationAttributes.dot11BssType = 1;
         c->wlanAssociationAttributes.wlanSignalQuality = (uint32_t)ap->quality;
@@ -259,7 +267,7 @@ DWORD WlanSetInterface(void *clientHandle, const GUID *guid, DWORD opCode, DWORD
     if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
     if (opCode != opcode_radio_state || dataSize < sizeof(WLAN_PHY_RADIO_STATE)) return ERROR_NOT_SUPPORTED;
     softwareRadioOn = ((const WLAN_PHY_RADIO_STATE *)data)->dot11SoftwareRadioState == radio_on;
-    if (!softwareRadioOn) connectedProfile[0] = 0;
+    if (!softwareRadioOn) connected = 0;
     return ERROR_SUCCESS;
 }
 
@@ -274,7 +282,8 @@ typedef struct { DWORD dwNumberOfItems, dwIndex; WLAN_AVAILABLE_NETWORK Network[
 #define WLAN_AVAILABLE_NETWORK_CONNECTED 1
 #define WLAN_AVAILABLE_NETWORK_HAS_PROFILE 2
 
-/* Like Windows: one entry per access point without a profile, plus one per saved profile in range. */
+/* Like Windows: one entry per access point without a profile (connected when a temporary profile
+ * joined it), plus one per saved profile in range. */
 DWORD WlanGetAvailableNetworkList(void *clientHandle, const GUID *guid, DWORD flags, void *reserved,
                                   WLAN_AVAILABLE_NETWORK_LIST **list)
 {
@@ -301,10 +310,10 @@ DWORD WlanGetAvailableNetworkList(void *clientHandle, const GUID *guid, DWORD fl
             n->bSecurityEnabled = air[a].auth != 1 || air[a].cipher != 0;
             n->dot11DefaultAuthAlgorithm = (DWORD)air[a].auth;
             n->dot11DefaultCipherAlgorithm = (DWORD)air[a].cipher;
-            if (p >= 0) {
-                n->dwFlags = WLAN_AVAILABLE_NETWORK_HAS_PROFILE;
-                if (strcmp(connectedProfile, profiles[p].name) == 0) n->dwFlags |= WLAN_AVAILABLE_NETWORK_CONNECTED;
-            }
+            if (p >= 0) n->dwFlags = WLAN_AVAILABLE_NETWORK_HAS_PROFILE;
+            if (connected && (p >= 0 ? !temporary && strcmp(current.name, profiles[p].name) == 0
+                                     : temporary && strcmp(current.ssid, air[a].ssid) == 0))
+                n->dwFlags |= WLAN_AVAILABLE_NETWORK_CONNECTED;
         }
     }
     *list = l;
@@ -341,26 +350,31 @@ static void XmlText(const char *xml, const char *from, const char *tag, char *ou
 }
 
 /* Reads a Windows wireless profile XML: its name, SSID, authentication, encryption and key. */
-DWORD WlanSetProfile(void *clientHandle, const GUID *guid, DWORD flags, const WCHAR *profileXml,
-                     const WCHAR *security, BOOL overwrite, void *reserved, DWORD *reasonCode)
+static int ParseProfile(const WCHAR *profileXml, Profile *p)
 {
-    if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
     size_t len = 0;
     while (profileXml && profileXml[len]) len++;
     char *xml = malloc(len + 1), auth[32], cipher[32];
     ToUtf8(profileXml, xml, len + 1);
-    Profile p;
-    memset(&p, 0, sizeof p);
-    XmlText(xml, NULL, "name", p.name, sizeof p.name);
-    XmlText(xml, strstr(xml, "<SSID>"), "name", p.ssid, sizeof p.ssid);
+    memset(p, 0, sizeof *p);
+    XmlText(xml, NULL, "name", p->name, sizeof p->name);
+    XmlText(xml, strstr(xml, "<SSID>"), "name", p->ssid, sizeof p->ssid);
     XmlText(xml, NULL, "authentication", auth, sizeof auth);
     XmlText(xml, NULL, "encryption", cipher, sizeof cipher);
-    XmlText(xml, NULL, "keyMaterial", p.key, sizeof p.key);
+    XmlText(xml, NULL, "keyMaterial", p->key, sizeof p->key);
     free(xml);
+    p->auth = AuthValue(auth);
+    p->cipher = CipherValue(cipher);
+    return p->name[0] && p->ssid[0];
+}
+
+DWORD WlanSetProfile(void *clientHandle, const GUID *guid, DWORD flags, const WCHAR *profileXml,
+                     const WCHAR *security, BOOL overwrite, void *reserved, DWORD *reasonCode)
+{
+    if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
+    Profile p;
     if (reasonCode) *reasonCode = 0;
-    if (!p.name[0] || !p.ssid[0]) return ERROR_BAD_PROFILE;
-    p.auth = AuthValue(auth);
-    p.cipher = CipherValue(cipher);
+    if (!ParseProfile(profileXml, &p)) return ERROR_BAD_PROFILE;
     Profile *old = FindProfile(p.name);
     if (old && !overwrite) return ERROR_ALREADY_EXISTS;
     if (!old && profileCount == MAX_PROFILES) return ERROR_NOT_SUPPORTED;
@@ -375,8 +389,31 @@ DWORD WlanDeleteProfile(void *clientHandle, const GUID *guid, const WCHAR *name,
     ToUtf8(name, n, sizeof n);
     Profile *p = FindProfile(n);
     if (!p) return ERROR_NOT_FOUND;
-    if (strcmp(connectedProfile, n) == 0) connectedProfile[0] = 0;
+    if (connected && !temporary && strcmp(current.name, n) == 0) connected = 0;
     *p = profiles[--profileCount];
+    return ERROR_SUCCESS;
+}
+
+/* Writes the saved profile back as a Windows wireless profile XML */
+DWORD WlanGetProfile(void *clientHandle, const GUID *guid, const WCHAR *name, void *reserved,
+                     WCHAR **profileXml, DWORD *flags, DWORD *grantedAccess)
+{
+    if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
+    char n[256], xml[2048];
+    ToUtf8(name, n, sizeof n);
+    Profile *p = FindProfile(n);
+    if (!p) return ERROR_NOT_FOUND;
+    const char *cipher = p->cipher == 0 ? "none" : p->cipher == 2 ? "TKIP" : p->cipher == 4 ? "AES" : "WEP";
+    snprintf(xml, sizeof xml, "<?xml version=\"1.0\"?><WLANProfile xmlns=\"http://www.microsoft.com/networking/WLAN/profile/v1\">"
+             "<name>%s</name><SSIDConfig><SSID><name>%s</name></SSID></SSIDConfig><connectionType>ESS</connectionType>"
+             "<MSM><security><authEncryption><authentication>%s</authentication><encryption>%s</encryption></authEncryption>"
+             "%s%s%s</security></MSM></WLANProfile>", p->name, p->ssid, authNames[p->auth], cipher,
+             p->key[0] ? "<sharedKey><keyMaterial>" : "", p->key, p->key[0] ? "</keyMaterial></sharedKey>" : "");
+    WCHAR *w = malloc((strlen(xml) + 1) * sizeof(WCHAR));
+    ToWide(xml, w, strlen(xml) + 1);
+    *profileXml = w;
+    if (flags) *flags = 0;
+    if (grantedAccess) *grantedAccess = 0;
     return ERROR_SUCCESS;
 }
 
@@ -385,29 +422,30 @@ typedef struct {
     DWORD dot11BssType, dwFlags;
 } WLAN_CONNECTION_PARAMETERS;
 
-/* Connects at once with a profile (mode 0); it holds when the access point is in the air with the
- * profile's authentication, cipher and, for a secured network, key. Otherwise the interface stays
- * disconnected, as a failed connection leaves it on Windows. */
+/* Connects at once, with a saved profile by name (mode 0) or with a temporary profile given as XML
+ * (mode 1). A failed connection leaves the interface disconnected, as on Windows, where the result
+ * comes later as a notification. */
 DWORD WlanConnect(void *clientHandle, const GUID *guid, const WLAN_CONNECTION_PARAMETERS *params, void *reserved)
 {
     if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
-    if (!params || params->wlanConnectionMode != 0 || !params->strProfile) return ERROR_INVALID_PARAMETER;
+    if (!params || params->wlanConnectionMode > 1 || !params->strProfile) return ERROR_INVALID_PARAMETER;
+    Profile temp, *p = &temp;
     char name[256];
-    ToUtf8(params->strProfile, name, sizeof name);
-    Profile *p = FindProfile(name);
-    if (!p) return ERROR_NOT_FOUND;
     ReadAir();
-    AccessPoint *ap = FindAp(p->ssid);
-    connectedProfile[0] = 0;
-    if (ap && ap->auth == p->auth && ap->cipher == p->cipher && (!ap->key[0] || strcmp(ap->key, p->key) == 0))
-        snprintf(connectedProfile, sizeof connectedProfile, "%s", p->name);
+    if (params->wlanConnectionMode == 1) {
+        if (!ParseProfile(params->strProfile, &temp)) return ERROR_BAD_PROFILE;
+    } else {
+        ToUtf8(params->strProfile, name, sizeof name);
+        if (!(p = FindProfile(name))) return ERROR_NOT_FOUND;
+    }
+    ConnectWith(p, params->wlanConnectionMode == 1);
     return ERROR_SUCCESS;
 }
 
 DWORD WlanDisconnect(void *clientHandle, const GUID *guid, void *reserved)
 {
     if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
-    connectedProfile[0] = 0;
+    connected = 0;
     return ERROR_SUCCESS;
 }
 
@@ -436,7 +474,7 @@ int Command(int argc, char **argv)
     p->auth = ap->auth;
     p->cipher = ap->cipher;
     snprintf(p->key, sizeof p->key, "%s", ap->key);
-    snprintf(connectedProfile, sizeof connectedProfile, "%s", p->name);
+    ConnectWith(p, 0);
     return 0;
 }
 
