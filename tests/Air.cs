@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Test helper: gives the wireless stand-in an air file of the test's own, and connects the
 /// interface the way Windows would by itself (a profile, then a connection), so tests start from a
-/// known state.
+/// known state: no connection and no saved profile.
 /// </summary>
 static class Air
 {
@@ -21,6 +21,9 @@ static class Air
         Guid guid = Guid.Empty;
         ManagedNativeWiFi.WiFiUtils.GetInstance().GetInterfaceGuid(ref guid);
         WlanDisconnect(handle, ref guid, IntPtr.Zero);
+        var adapter = new WiFiManLib.WiFiClass();
+        while (adapter.EnumerateProfiles(0) > 0)
+            adapter.DeleteProfile(0, 0);
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ namespace ConnectionSetupBL
             List<NetworkProfile> networkArray = new List<NetworkProfile>();
             WiFiUtils m_WiFiObject = WiFiUtils.GetInstance();
             WlanAvailableNetworkList wlanNetworks = (WlanAvailableNetworkList)m_WiFiObject.GetAvailableNetworks();
-            foreach(var item in wlanNetworks.networks)
+            foreach(WlanAvailableNetwork item in wlanNetworks.networks)
             {
                 // Keeps only networks with a non-empty SSID, no embedded null character and no
                 // saved profile name; hidden or already-profiled networks are dropped.
@@ -81,7 +81,7 @@ namespace ConnectionSetupBL
             WiFiUtils m_WiFiObject = WiFiUtils.GetInstance();
 
             WlanAvailableNetworkList wlanNetworks = (WlanAvailableNetworkList)m_WiFiObject.GetAvailableNetworks();
-            foreach (var item in wlanNetworks.networks)
+            foreach (WlanAvailableNetwork item in wlanNetworks.networks)
             {
                 if (item.IsConnected)
                 {

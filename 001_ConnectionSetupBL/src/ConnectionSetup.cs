@@ -390,7 +390,7 @@ namespace ConnectionSetupBL
 
                 case EntryPoint.oobeWifi:
                     FireQuestionEvent(Question.oobeContinue);
-                    if (TheUserSelection == UserSelection.Yes)
+                    if (TheUserSelection == UserSelection.YesOk)
                         MainProcess();
                     else
                         FireMessageEvent(Message.ProcessFinished);
@@ -599,7 +599,7 @@ namespace ConnectionSetupBL
 
             FireQuestionEvent(Question.showNetworkList);
 
-            if (TheUserSelection == UserSelection.Yes)
+            if (TheUserSelection == UserSelection.YesOk)
             {
                 AvailableNetworkListManager anlManager = AvailableNetworkListManager.GetInstance();
                 
@@ -720,7 +720,7 @@ namespace ConnectionSetupBL
 
             FireQuestionEvent(Question.showNetworkList);
 
-            if (TheUserSelection == UserSelection.Yes)
+            if (TheUserSelection == UserSelection.YesOk)
             {
                 AvailableNetworkListManager anlManager = AvailableNetworkListManager.GetInstance();
 
@@ -772,7 +772,7 @@ namespace ConnectionSetupBL
                                 // code below handles both WPS methods.
                                 while (true)
                                 {
-                                    if (TheUserSelection == UserSelection.Yes)
+                                    if (TheUserSelection == UserSelection.YesOk)
                                     {
                                         NetworkProfile.NoButtonClicked = false;
                                         NetworkProfile.WpsStartOverClicked = false;
@@ -952,7 +952,7 @@ namespace ConnectionSetupBL
                     }
                 
                 
-                    if (TheUserSelection == UserSelection.Yes)
+                    if (TheUserSelection == UserSelection.YesOk)
                     {
                         if (router.IsPlugged())
                         {
@@ -1066,7 +1066,7 @@ namespace ConnectionSetupBL
 
                         FireQuestionEvent(Question.vwwIEAccessingRouter);
 
-                        if (TheUserSelection == UserSelection.Yes)
+                        if (TheUserSelection == UserSelection.YesOk)
                         {
                             FireMessageEvent(Message.vwwCreatingAndConnecting);
                             m_CreateProfilExitcode = router.CreateProfile();
@@ -1474,7 +1474,7 @@ namespace ConnectionSetupBL
                 // again.
                 while (true)
                 {
-                    if (TheUserSelection == UserSelection.Yes)
+                    if (TheUserSelection == UserSelection.YesOk)
                     {
                         NetworkProfile.NoButtonClicked = false;
                         NetworkProfile.WpsStartOverClicked = false;
@@ -1574,7 +1574,7 @@ namespace ConnectionSetupBL
                                             : Question.wpsPinIsNotEnabledOnYourRouter;
 
                     UserSelection ret = FireQuestionEvent(firstQuestion);
-                    if (ret == UserSelection.Yes)
+                    if (ret == UserSelection.YesOk)
                     {
                         FireMessageEvent(Message.waitingSystemCreatingConnection);
 
@@ -1993,7 +1993,7 @@ namespace ConnectionSetupBL
                     {
                         UserSelection result = FireQuestionEvent(Question.saveUnsecuredProfile);
 
-                        if (result == UserSelection.Yes)
+                        if (result == UserSelection.YesOk)
                         {
                             SaveUnsecureNetwork();
                         }
@@ -2029,9 +2029,11 @@ namespace ConnectionSetupBL
             bool bIsLInterfaceAvailable = false;
 
             IntPtr ptrToInterfaceList = IntPtr.Zero;
-            // Uses the static wlanHandle, which this class only ever initializes to IntPtr.Zero,
-            // so the result depends on whatever sets it before the call. Any non-zero return code
-            // skips parsing and reports no interface.
+            // The static wlanHandle is opened on first use and kept for the life of the process.
+            // Any non-zero return code skips parsing and reports no interface.
+            uint negotiatedVersion;
+            if (wlanHandle == IntPtr.Zero)
+                WlanOpenHandle(WLAN_API_VERSION_2_0, IntPtr.Zero, out negotiatedVersion, ref wlanHandle);
             uint result = WlanEnumInterfaces(wlanHandle, IntPtr.Zero, ref ptrToInterfaceList);
             if (result == 0)
             {

@@ -151,7 +151,9 @@ internal enum Authmode
         connectedSecuredSavedProfile,
         securityOptions,
         saveUnsecuredProfile,
-        connectCableFailed
+        connectCableFailed,
+        howToConfigurePassword,
+        wpsPinIsNotEnabledOnYourRouter
     }
 
 

@@ -23,7 +23,7 @@ namespace ConnectionSetupBL
 {
     public class Router
     {
-        private static string appStartPath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+        private static string appStartPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
 
         private const String ProgramData = @"C:\ProgramData\Sony Corporation\PELVOVAN Easy Connect";
         private const int ERROR_OFFSET = 0x70000000;
@@ -927,13 +927,17 @@ namespace ConnectionSetupBL
             int retval;
             String outputstring = "";
 
+            // The search goes to the broadcast address unless the "SSDPAddress" setting names another.
+            String ssdpAddress = myRegistry.Read("SSDPAddress");
+            IPAddress target = String.IsNullOrEmpty(ssdpAddress) ? IPAddress.Broadcast : IPAddress.Parse(ssdpAddress);
+
             // Up to three tries, each with a 2 second receive limit and a 3 second pause after a
             // failure; only the first reply datagram is kept, at most 4096 bytes.
             for (int retry_count = 0; retry_count < 3; retry_count++)
             {
                 try
                 {
-                    sockfd.SendTo(send_buffer, new IPEndPoint(IPAddress.Broadcast, 1900));
+                    sockfd.SendTo(send_buffer, new IPEndPoint(target, 1900));
                     sockfd.ReceiveTimeout = 2000;
 
                     retval = sockfd.Receive(receive_buffer);
