@@ -23,7 +23,7 @@ namespace ConnectionSetupBL
 {
     public class Router
     {
-        private static string appStartPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
+        private static string appStartPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
         private const String ProgramData = @"C:\ProgramData\Sony Corporation\PELVOVAN Easy Connect";
         private const int ERROR_OFFSET = 0x70000000;
