@@ -349,8 +349,9 @@ static void XmlText(const char *xml, const char *from, const char *tag, char *ou
     out[n] = 0;
 }
 
-/* Reads a Windows wireless profile XML: its name, SSID, authentication, encryption and key. */
-static int ParseProfile(const WCHAR *profileXml, Profile *p)
+/* Reads a Windows wireless profile XML: its name, SSID, authentication, encryption and key; true
+ * when it is complete. *autoMode tells whether Windows is to connect with it by itself. */
+static int ParseProfile(const WCHAR *profileXml, Profile *p, int *autoMode)
 {
     size_t len = 0;
     while (profileXml && profileXml[len]) len++;
@@ -362,6 +363,7 @@ static int ParseProfile(const WCHAR *profileXml, Profile *p)
     XmlText(xml, NULL, "authentication", auth, sizeof auth);
     XmlText(xml, NULL, "encryption", cipher, sizeof cipher);
     XmlText(xml, NULL, "keyMaterial", p->key, sizeof p->key);
+    if (autoMode) *autoMode = strstr(xml, "<connectionMode>auto</connectionMode>") != NULL;
     free(xml);
     p->auth = AuthValue(auth);
     p->cipher = CipherValue(cipher);
@@ -373,12 +375,16 @@ DWORD WlanSetProfile(void *clientHandle, const GUID *guid, DWORD flags, const WC
 {
     if (!IsOurs(clientHandle, guid)) return clientHandle ? ERROR_NOT_FOUND : ERROR_INVALID_HANDLE;
     Profile p;
+    int autoMode;
     if (reasonCode) *reasonCode = 0;
-    if (!ParseProfile(profileXml, &p)) return ERROR_BAD_PROFILE;
+    if (!ParseProfile(profileXml, &p, &autoMode)) return ERROR_BAD_PROFILE;
     Profile *old = FindProfile(p.name);
     if (old && !overwrite) return ERROR_ALREADY_EXISTS;
     if (!old && profileCount == MAX_PROFILES) return ERROR_NOT_SUPPORTED;
     *(old ? old : &profiles[profileCount++]) = p;
+    /* Like Windows' automatic configuration: an idle interface joins an automatic profile in range */
+    ReadAir();
+    if (!connected && autoMode && FindAp(p.ssid)) ConnectWith(&p, 0);
     return ERROR_SUCCESS;
 }
 
@@ -433,7 +439,7 @@ DWORD WlanConnect(void *clientHandle, const GUID *guid, const WLAN_CONNECTION_PA
     char name[256];
     ReadAir();
     if (params->wlanConnectionMode == 1) {
-        if (!ParseProfile(params->strProfile, &temp)) return ERROR_BAD_PROFILE;
+        if (!ParseProfile(params->strProfile, &temp, NULL)) return ERROR_BAD_PROFILE;
     } else {
         ToUtf8(params->strProfile, name, sizeof name);
         if (!(p = FindProfile(name))) return ERROR_NOT_FOUND;

@@ -11,8 +11,11 @@ static class Air
 {
     static readonly string File_ = Path.Combine(Path.GetTempPath(), "air-tests-" + Environment.UserName + ".txt");
 
+    static string[] current;
+
     public static void Set(params string[] lines)
     {
+        current = lines;
         File.WriteAllLines(File_, lines);
         Environment.SetEnvironmentVariable("WLAN_AIR_FILE", File_);
         IntPtr handle;
@@ -24,6 +27,14 @@ static class Air
         var adapter = new WiFiManLib.WiFiClass();
         while (adapter.EnumerateProfiles(0) > 0)
             adapter.DeleteProfile(0, 0);
+    }
+
+    /// <summary>
+    /// The hardware switch comes on; the rest stays as it is.
+    /// </summary>
+    public static void SwitchOn()
+    {
+        File.WriteAllLines(File_, Array.ConvertAll(current, l => l == "switch off" ? "switch on" : l));
     }
 
     /// <summary>

@@ -111,7 +111,6 @@ public class ConnectionProfileTests
         Assert.Equal(AutoConnectRetCode.e_CONNECTED, manager.AutoConnect());
         Assert.Equal("Office", AvailableNetworkListManager.GetInstance().GetSsidNetworkConnected());
 
-        Air.WindowsConnects("Away", "open", "none", "");
         Air.Set(TheAir.Where(l => !l.Contains("Office")).ToArray());
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "stale-key");
         Assert.Equal(AutoConnectRetCode.e_CONNECTION_FAILED, manager.AutoConnect());
