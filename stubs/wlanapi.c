@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Windows Native Wi-Fi API (wlanapi.dll), for the WPS entry point of
- * WCNConfigure.dll and for the hardware switch query of BravafenUtilsWrapper.dll (one library,
- * reached under those names through symbolic links). This machine has no wireless service or
+ * WCNConfigure.dll and for the radio driver BravafenUtilsWrapper.dll (one library, reached under
+ * those names through symbolic links). This machine has no wireless service or
  * adapter: the stand-in keeps one wireless interface, its connection and its saved profiles in
  * memory, and reads "the air" from a plain text file at each call: air.txt beside this file, or
  * the file named by the environment variable WLAN_AIR_FILE. Its lines:
@@ -484,10 +484,35 @@ int Command(int argc, char **argv)
     return 0;
 }
 
-/* ---- BravafenUtilsWrapper.dll: the hardware wireless switch ---- */
+/* ---- BravafenUtilsWrapper.dll: the hardware wireless switch and the radios' power ----
+ * WLAN power is the interface's software radio; the other radios keep their state here. */
 
 BOOL IsHardwareSwitchOn(void)
 {
     ReadAir();
     return switchOn;
 }
+
+static BOOL wwanPower, btPower = 1, wimaxPower;
+
+BOOL IsBravafenUtilsInstalled(void) { return 1; }
+BOOL GetWLANPowerState(void) { return softwareRadioOn; }
+BOOL SetWLANPowerState(BOOL on) { softwareRadioOn = on != 0; if (!on) connected = 0; return 1; }
+BOOL SetWLANAutoPower(BOOL on) { return SetWLANPowerState(on); }
+BOOL GetWWANPowerState(void) { return wwanPower; }
+BOOL SetWWANPowerState(BOOL on) { wwanPower = on != 0; return 1; }
+BOOL SetWWANAutoPower(BOOL on) { return SetWWANPowerState(on); }
+BOOL GetBTPowerState(void) { return btPower; }
+BOOL SetBTPowerState(BOOL on) { btPower = on != 0; return 1; }
+BOOL SetBTAutoPower(BOOL on) { return SetBTPowerState(on); }
+BOOL GetWIMAXPowerState(void) { return wimaxPower; }
+BOOL SetWIMAXPowerState(BOOL on) { wimaxPower = on != 0; return 1; }
+BOOL SetWIMAXAutoPower(BOOL on) { return SetWIMAXPowerState(on); }
+
+/* Which devices are present, one bit each: WLAN 1, Bluetooth 2 (no WWAN, no WiMAX here) */
+DWORD GetDevicePresence(void) { return 1 | 2; }
+DWORD GetMachineID2(void) { return 0x5A10; }
+
+static void *eventWindow;
+BOOL RegisterForBravafenUtilsEvents(void *hWnd) { eventWindow = hWnd; return hWnd != NULL; }
+void UnregisterForBravafenUtilsEvents(void) { eventWindow = NULL; }

@@ -21,10 +21,10 @@ namespace ConnectionSetupBL
 
         private const uint MUI_LANGUAGE_NAME = 0x8;   // Use ISO language (culture) name convention
 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
+        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
         static extern bool GetUserPreferredUILanguages(uint dwFlags, ref uint pulNumLanguages, string pwszLanguagesBuffer, ref uint pcchLanguagesBuffer);
 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Auto)]
+        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
         static extern bool GetSystemPreferredUILanguages(uint dwFlags, ref uint pulNumLanguages, string pwszLanguagesBuffer, ref uint pcchLanguagesBuffer);
 
         #endregion
