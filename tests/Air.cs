@@ -13,6 +13,18 @@ static class Air
 
     static string[] current;
 
+    /// <summary>
+    /// An open network, one with WPS push button, one with a WPS PIN and one with a key only.
+    /// </summary>
+    public static readonly string[] Standard =
+    {
+        "switch on",
+        "ap Cafe open none - 50 0 -",
+        "ap Home WPA2PSK AES homekey123 90 0x0080 -",
+        "ap Office WPA2PSK AES officekey1 70 0x0100 12345670",
+        "ap Plain WPA2PSK AES plainkey1 30 0 -",
+    };
+
     public static void Set(params string[] lines)
     {
         current = lines;

@@ -5,15 +5,6 @@ using Xunit;
 
 public class ConnectionProfileTests
 {
-    static readonly string[] TheAir =
-    {
-        "switch on",
-        "ap Cafe open none - 50 0 -",
-        "ap Home WPA2PSK AES homekey123 90 0x0080 -",
-        "ap Office WPA2PSK AES officekey1 70 0x0100 12345670",
-        "ap Plain WPA2PSK AES plainkey1 30 0 -",
-    };
-
     static NetworkProfile Select(string ssid)
     {
         var list = AvailableNetworkListManager.GetInstance().NetworkList;
@@ -25,7 +16,7 @@ public class ConnectionProfileTests
     [Fact]
     public void NetworkListIsSortedLeavesOutProfiledNetworksAndFindsTheConnectedOne()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var manager = AvailableNetworkListManager.GetInstance();
         Assert.Equal(new[] { "Home", "Office", "Cafe", "Plain" }, manager.NetworkList.Select(p => p.SSID.ToString()));
         Assert.Null(manager.GetSelectedProfile());
@@ -49,7 +40,7 @@ public class ConnectionProfileTests
     [Fact]
     public void OpenNetworkConnectsWithoutSavingAndDisconnects()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var cafe = Select("Cafe");
         Assert.False(cafe.IsSecurityEnabled);
         Assert.True(cafe.Connect(NetworkProfile.ConnectingMethod.DoNothing));
@@ -61,7 +52,7 @@ public class ConnectionProfileTests
     [Fact]
     public void WrongKeyFailsWithoutAProfileThenTheRightKeyConnectsAndSaves()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var plain = Select("Plain");
         Assert.True(plain.IsSecurityEnabled);
         Assert.False(plain.IsWpsSupported);
@@ -77,7 +68,7 @@ public class ConnectionProfileTests
     [Fact]
     public void WpsPushButtonConnectsWhereTheAccessPointOffersIt()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var home = Select("Home");
         Assert.True(home.IsWpsSupported);
         Assert.Equal((uint)WPS_CONFIG_MTHODS.eWPS_CONFIG_PUSHBUTTON, home.WpsConfigMethods);
@@ -89,7 +80,7 @@ public class ConnectionProfileTests
     [Fact]
     public void WpsPinFailsWhenWrongAndConnectsWhenRight()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var office = Select("Office");
         Assert.Equal((uint)WPS_CONFIG_MTHODS.eWPS_CONFIG_KEYPAD, office.WpsConfigMethods);
         office.SecurityKey = "00000000";
@@ -102,7 +93,7 @@ public class ConnectionProfileTests
     [Fact]
     public void AutoConnectJoinsASavedNetworkInRangeOrAttemptsNothing()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var manager = WifiProfileManager.GetInstance();
         Assert.Equal(AutoConnectRetCode.e_NO_CONNECTION_ATTEMPTED, manager.AutoConnect());
         var office = Select("Office");
@@ -111,7 +102,7 @@ public class ConnectionProfileTests
         Assert.Equal(AutoConnectRetCode.e_CONNECTED, manager.AutoConnect());
         Assert.Equal("Office", AvailableNetworkListManager.GetInstance().GetSsidNetworkConnected());
 
-        Air.Set(TheAir.Where(l => !l.Contains("Office")).ToArray());
+        Air.Set(Air.Standard.Where(l => !l.Contains("Office")).ToArray());
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "stale-key");
         Assert.Equal(AutoConnectRetCode.e_CONNECTION_FAILED, manager.AutoConnect());
     }
@@ -119,7 +110,7 @@ public class ConnectionProfileTests
     [Fact]
     public void UnsecuredNetworkIsSavedAndFoundAgain()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var manager = WifiProfileManager.GetInstance();
         var cafe = Select("Cafe");
         Assert.False(manager.bUnsecureProfileExist(cafe));
@@ -133,7 +124,7 @@ public class ConnectionProfileTests
     [Fact]
     public void SelectedNetworkThatLeftTheAirDoesNotConnect()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var cafe = Select("Cafe");
         Air.Set("switch on", "ap Home WPA2PSK AES homekey123 90 0x0080 -");
         Assert.False(cafe.Connect(NetworkProfile.ConnectingMethod.DoNothing));

@@ -23,15 +23,6 @@ public class WizardTests : RouterFixture
     static Queue<string> script;
     static ManualResetEvent done;
 
-    static readonly string[] TheAir =
-    {
-        "switch on",
-        "ap Cafe open none - 50 0 -",
-        "ap Home WPA2PSK AES homekey123 90 0x0080 -",
-        "ap Office WPA2PSK AES officekey1 70 0x0100 12345670",
-        "ap Plain WPA2PSK AES plainkey1 30 0 -",
-    };
-
     static WizardTests()
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
@@ -120,7 +111,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void NetworkListConnectsToAnOpenNetworkAndSavesIt()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", Waiting, "question: saveUnsecuredProfile", "question: unsecuredConnection" },
             Run(EntryPoint.networkList, "@Cafe YesOk", "YesOk"));
@@ -130,7 +121,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void NetworkListConnectsBySecurityKeyAfterAWrongOne()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", "question: howToConfigurePassword", Waiting,
                 "question: wpsPinIsNotEnabledOnYourRouter", Waiting, Waiting, "question: congratulations" },
@@ -141,7 +132,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void NetworkListConnectsByWpsPushButton()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", "question: pushWpsButton", Waiting, Waiting, "question: congratulations" },
             Run(EntryPoint.networkList, "@Home YesOk", "Done"));
@@ -151,7 +142,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void NetworkListConnectsByWpsPinAfterAWrongOne()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", "question: pinToConnect", "question: pinToConnectFailed", Waiting, Waiting, "question: congratulations" },
             Run(EntryPoint.networkList, "@Office YesOk", "#00000000 YesOk", "#12345670 YesOk"));
@@ -161,14 +152,14 @@ public class WizardTests : RouterFixture
     [Fact]
     public void NetworkListCancelledFinishes()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Assert.Equal(new[] { "question: showNetworkList", "message: ProcessFinished" }, Run(EntryPoint.networkList, "Cancelled"));
     }
 
     [Fact]
     public void EasySetupWhenAlreadyConnectedCongratulates()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
         Assert.Equal(new[] { Waiting, "question: congratulations" }, Run(EntryPoint.easySetup));
@@ -177,7 +168,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void EasySetupWaitsForTheSwitchThenShowsTheNetworks()
     {
-        Air.Set(TheAir.Select(l => l.Replace("switch on", "switch off")).ToArray());
+        Air.Set(Air.Standard.Select(l => l.Replace("switch on", "switch off")).ToArray());
         Ping("no-such-host.invalid");
         Assert.Equal(new[] { "question: turnOnSwitch", Waiting, "question: showNetworkList", "message: ProcessFinished" },
             Run(EntryPoint.easySetup, "switch", "Cancelled"));
@@ -186,7 +177,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void EasySetupGoesDownToTheRouterAndCreatesItsProfile()
     {
-        Air.Set(TheAir.Concat(new[] { "ap RouterNet WPA2PSK AES routerpass 80 0 -" }).ToArray());
+        Air.Set(Air.Standard.Concat(new[] { "ap RouterNet WPA2PSK AES routerpass 80 0 -" }).ToArray());
         Ping("no-such-host.invalid");
         var router = Plug();
         try
@@ -209,7 +200,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void ChooseDifferentNetworkGoesStraightToTheList()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", "message: ProcessFinished" }, Run(EntryPoint.chooseDifferentNetwork, "Cancelled"));
@@ -219,7 +210,7 @@ public class WizardTests : RouterFixture
     public void OobeWifiAsksToContinue()
     {
         Assert.Equal(new[] { "question: oobeContinue", "message: ProcessFinished" }, Run(EntryPoint.oobeWifi, "No"));
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: oobeContinue", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWifi, "YesOk"));
@@ -228,7 +219,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void OobeWwanGoesOnWhateverTheAnswer()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: doYouNeedHelp", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWwan, "No"));
@@ -237,7 +228,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void VgcServiceAutoConnectsToASavedProfileAndCloses()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         var office = AvailableNetworkListManager.GetInstance().NetworkList.Single(n => n.SSID.ToString() == "Office");
         Air.WindowsConnects("Office", "WPA2PSK", "AES", "officekey1");
         office.Disconnect();
@@ -264,7 +255,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void CancelInTheKeyLoopReturnsToTheMenu()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Assert.Equal(new[] { "question: showNetworkList", "question: howToConfigurePassword", "message: mainMenu" },
             Run(EntryPoint.networkList, "@Plain YesOk", "Cancelled"));
     }
@@ -272,7 +263,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void WrongPinThenSecurityKeyConnectsByKey()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Ping("127.0.0.1");
         Assert.Equal(new[] { "question: showNetworkList", "question: pinToConnect", "question: pinToConnectFailed", "question: howToConfigurePassword",
                 Waiting, Waiting, "question: congratulations" },
@@ -282,7 +273,7 @@ public class WizardTests : RouterFixture
     [Fact]
     public void PublicHelpersReachTheAdapterAndTheSettings()
     {
-        Air.Set(TheAir);
+        Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
         var info = new ConnectionSetup.WLAN_INTERFACE_INFO();
