@@ -54,13 +54,13 @@ namespace ConnectionProfile
         {
             IntPtr handle = IntPtr.Zero;
             uint version;
-            Guid interfaceGuid = Guid.Empty;
-            if (!WiFiUtils.GetInstance().GetInterfaceGuid(ref interfaceGuid)
+            var info = new ConnectionSetup.WLAN_INTERFACE_INFO();
+            if (!ConnectionSetup.GetInterface(ref info)
                 || ConnectionSetup.WlanOpenHandle(ConnectionSetup.WLAN_API_VERSION_2_0, IntPtr.Zero, out version, ref handle) != ConnectionSetup.ERROR_SUCCESS)
                 return false;
             try
             {
-                return call(handle, interfaceGuid) == ConnectionSetup.ERROR_SUCCESS;
+                return call(handle, info.InterfaceGuid) == ConnectionSetup.ERROR_SUCCESS;
             }
             finally
             {
