@@ -15,7 +15,14 @@ public class LangSelectorTests
     {
     }
 
-    static readonly ResourceManager Strings = new ResourceManager("Tests.Strings", typeof(LangSelectorTests).Assembly);
+    /// <summary>
+    /// A manager of its own for each selector too: a collected selector closes the resource set
+    /// it chose, and a manager hands that cached set out again.
+    /// </summary>
+    static ResourceManager Strings
+    {
+        get { return new ResourceManager("Tests.Strings", typeof(LangSelectorTests).Assembly); }
+    }
 
     static object Greeting(string lang, out CultureInfo chosen)
     {
