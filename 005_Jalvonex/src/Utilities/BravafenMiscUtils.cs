@@ -85,12 +85,7 @@ namespace Jalvonex.Utilities
 		/// </summary>
 		public static bool IsPingOk()
 		{
-			string host = null;
-			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(WizardKey))
-			{
-				if (key != null)
-					host = key.GetValue("PingHost") as string;
-			}
+			string host = new RegistryUtility(WizardKey, false).Read("PingHost");
 			try
 			{
 				return new Ping().Send(string.IsNullOrEmpty(host) ? DefaultPingHost : host, 1000).Status == IPStatus.Success;
@@ -162,10 +157,9 @@ namespace Jalvonex.Utilities
 		/// </summary>
 		public static string GetPELVOVANImageRegion()
 		{
-			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Sony Corporation\PELVOVAN"))
-			{
-				return key == null ? "" : (key.GetValue("ImageRegion") as string ?? "");
-			}
+			RegistryUtility image = new RegistryUtility(@"Software\Sony Corporation\PELVOVAN", false);
+			image.BaseRegistryKey = Registry.LocalMachine;
+			return image.Read("ImageRegion") ?? "";
 		}
 
 		[DllImport("wlanui.dll", CharSet = CharSet.Unicode)]
