@@ -282,8 +282,29 @@ typedef struct { DWORD dwNumberOfItems, dwIndex; WLAN_AVAILABLE_NETWORK Network[
 #define WLAN_AVAILABLE_NETWORK_CONNECTED 1
 #define WLAN_AVAILABLE_NETWORK_HAS_PROFILE 2
 
-/* Like Windows: one entry per access point without a profile (connected when a temporary profile
- * joined it), plus one per saved profile in range. */
+/* One entry for the access point ap: under its saved profile p, or, with p NULL, without a profile
+ * (connected when a temporary profile joined it). */
+static void AddNetwork(WLAN_AVAILABLE_NETWORK_LIST *l, const AccessPoint *ap, const Profile *p)
+{
+    WLAN_AVAILABLE_NETWORK *n = &l->Network[l->dwNumberOfItems++];
+    if (p) ToWide(p->name, n->strProfileName, 256);
+    SetSsid(&n->dot11Ssid, ap->ssid);
+    n->dot11BssType = 1;
+    n->uNumberOfBssids = 1;
+    n->bNetworkConnectable = 1;
+    n->uNumberOfPhyTypes = 1;
+    n->dot11PhyTypes[0] = 7;
+    n->wlanSignalQuality = (uint32_t)ap->quality;
+    n->bSecurityEnabled = ap->auth != 1 || ap->cipher != 0;
+    n->dot11DefaultAuthAlgorithm = (DWORD)ap->auth;
+    n->dot11DefaultCipherAlgorithm = (DWORD)ap->cipher;
+    if (p) n->dwFlags = WLAN_AVAILABLE_NETWORK_HAS_PROFILE;
+    if (connected && (p ? !temporary && strcmp(current.name, p->name) == 0
+                        : temporary && strcmp(current.ssid, ap->ssid) == 0))
+        n->dwFlags |= WLAN_AVAILABLE_NETWORK_CONNECTED;
+}
+
+/* Like Windows: one entry per saved profile in range, and one per access point without a profile. */
 DWORD WlanGetAvailableNetworkList(void *clientHandle, const GUID *guid, DWORD flags, void *reserved,
                                   WLAN_AVAILABLE_NETWORK_LIST **list)
 {
@@ -292,29 +313,13 @@ DWORD WlanGetAvailableNetworkList(void *clientHandle, const GUID *guid, DWORD fl
     WLAN_AVAILABLE_NETWORK_LIST *l = calloc(1, sizeof *l + (size_t)(airCount + profileCount) * sizeof(WLAN_AVAILABLE_NETWORK));
     for (int a = 0; a < airCount; a++) {
         int withProfile = 0;
-        for (int p = -1; p < profileCount; p++) {
-            if (p >= 0 && strcmp(profiles[p].ssid, air[a].ssid) != 0) continue;
-            if (p < 0) {
-                for (int q = 0; q < profileCount; q++) withProfile |= strcmp(profiles[q].ssid, air[a].ssid) == 0;
-                if (withProfile) continue;
+        for (int p = 0; p < profileCount; p++) {
+            if (strcmp(profiles[p].ssid, air[a].ssid) == 0) {
+                AddNetwork(l, &air[a], &profiles[p]);
+                withProfile = 1;
             }
-            WLAN_AVAILABLE_NETWORK *n = &l->Network[l->dwNumberOfItems++];
-            if (p >= 0) ToWide(profiles[p].name, n->strProfileName, 256);
-            SetSsid(&n->dot11Ssid, air[a].ssid);
-            n->dot11BssType = 1;
-            n->uNumberOfBssids = 1;
-            n->bNetworkConnectable = 1;
-            n->uNumberOfPhyTypes = 1;
-            n->dot11PhyTypes[0] = 7;
-            n->wlanSignalQuality = (uint32_t)air[a].quality;
-            n->bSecurityEnabled = air[a].auth != 1 || air[a].cipher != 0;
-            n->dot11DefaultAuthAlgorithm = (DWORD)air[a].auth;
-            n->dot11DefaultCipherAlgorithm = (DWORD)air[a].cipher;
-            if (p >= 0) n->dwFlags = WLAN_AVAILABLE_NETWORK_HAS_PROFILE;
-            if (connected && (p >= 0 ? !temporary && strcmp(current.name, profiles[p].name) == 0
-                                     : temporary && strcmp(current.ssid, air[a].ssid) == 0))
-                n->dwFlags |= WLAN_AVAILABLE_NETWORK_CONNECTED;
         }
+        if (!withProfile) AddNetwork(l, &air[a], NULL);
     }
     *list = l;
     return ERROR_SUCCESS;
