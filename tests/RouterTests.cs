@@ -58,12 +58,13 @@ public class RouterTests : RouterFixture
     [Fact]
     public void CatalogueListsMakersModelsAndSettings()
     {
-        Assert.Equal(new[] { "Belkin", "Generic", "Linksys", "NETGEAR" }, Router.GetRouterMan());
-        Assert.Equal(new[] { "DG834G", "WGR614" }, Router.GetRouterModel("NETGEAR"));
+        Assert.Equal(new[] { "Belkin", "Generic", "Linksys", "Netgear" }, Router.GetRouterMan());
+        Assert.Equal(new[] { "DG834G", "WGR614" }, Router.GetRouterModel("Netgear"));
         Assert.Empty(Router.GetRouterModel("Nobody"));
         Router.myRouterInfo.RouterModel = "WRT54G";
         new Router().GetRouterSetting();
         Assert.Equal("Linksys", Router.myRouterInfo.RouterManName);
+        Assert.Equal("admin", Router.myRouterInfo.RouterUsername);
         Assert.Equal("admin", Router.myRouterInfo.RouterPassword);
         Assert.Equal("127.0.0.1:49152/Wireless_Basic.asp", Router.myRouterInfo.RouterURL);
     }
@@ -80,6 +81,7 @@ public class RouterTests : RouterFixture
         try
         {
             Assert.Equal("Netgear", Router.GetDefaultRouterManufacturer());
+            Assert.Equal(new[] { "DG834G", "WGR614" }, Router.GetRouterModel(Router.GetDefaultRouterManufacturer()));
             File.WriteAllText(table, "IP address HW type Flags HW address Mask Device\n" + gateways[0] + " 0x1 0x2 02:fc:00:00:00:05 * eth0\n");
             Assert.Equal("", Router.GetDefaultRouterManufacturer());
         }
