@@ -12,8 +12,10 @@ namespace Start
     /// The wizard's start: runs one flow of ConnectionSetup from an EntryPoint name and stands in for
     /// its UI on the console. Each message and question is printed by name; each question takes one
     /// line of standard input: a UserSelection name, optionally after "select N" (the user picks
-    /// network N of the list shown) and "key TEXT" (what the user types as key or PIN), or an empty
-    /// line (the page is only shown), or "switch": the hardware switch came on.
+    /// network N of the list shown), "key TEXT" (what the user types as key or PIN), "router MODEL"
+    /// (the router model picked from the list shown) and "login USER PASSWORD" (what the user types
+    /// to log in to the router), or an empty line (the page is only shown), or "switch": the
+    /// hardware switch came on.
     /// It exits on ProcessFinished or ProcessClosed, or when the input has ended and the flow asks
     /// again, or when the flow stays quiet for a minute.
     /// </summary>
@@ -55,6 +57,12 @@ namespace Start
                 // to press the router's button.
                 if (question == Question.pushWpsButton)
                     ThreadPool.QueueUserWorkItem(setup.ConnectUsingPBC);
+                if (question == Question.vwwRouterSelection)
+                    ShowRouters();
+                // As the wizard's page does, the router page runs the router script before the user
+                // goes on; here without a browser window.
+                if (question == Question.vwwIEAccessingRouter)
+                    Console.WriteLine("RetrieveRouterInfo: " + setup.router.RetrieveRouterInfo(IntPtr.Zero));
                 questions.Add(question);
                 events.Set();
                 return true;
@@ -101,6 +109,13 @@ namespace Start
             }
         }
 
+        private static void ShowRouters()
+        {
+            string maker = Router.GetDefaultRouterManufacturer();
+            foreach (string man in Router.GetRouterMan())
+                Console.WriteLine("  {0}{1}: {2}", man, man == maker ? " (default)" : "", string.Join(", ", Router.GetRouterModel(man)));
+        }
+
         private static void Answer(ConnectionSetup setup, string line)
         {
             string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -116,6 +131,18 @@ namespace Start
             {
                 AvailableNetworkListManager.GetInstance().GetSelectedProfile().SecurityKey = words[i + 1];
                 i += 2;
+            }
+            if (i + 1 < words.Length && words[i] == "router")
+            {
+                Router.myRouterInfo.RouterModel = words[i + 1];
+                Router.myRouterInfo.RouterManName = Router.GetRouterMan().Find(man => Router.GetRouterModel(man).Contains(words[i + 1]));
+                i += 2;
+            }
+            if (i + 2 < words.Length && words[i] == "login")
+            {
+                Router.myRouterInfo.RouterUsername = words[i + 1];
+                Router.myRouterInfo.RouterPassword = words[i + 2];
+                i += 3;
             }
             if (i < words.Length)
             {

@@ -2,7 +2,8 @@
 # Starts the wizard with the stand-ins from stubs/: builds it, prepares its folder (the working
 # directory) as shared/PLAN.md says, points its settings at this machine, plugs in the router
 # stand-in, and runs the flow named by $1 (an EntryPoint), answering its questions from standard
-# input (see start/Program.cs). The air is stubs/air.txt unless WLAN_AIR_FILE names another file.
+# input (see start/Program.cs). The air is stubs/air.txt unless WLAN_AIR_FILE names another file;
+# the words of ROUTER_ARGS go to the router stand-in (e.g. ROUTER_ARGS='--password secret').
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 make -C "$root/stubs" -s
@@ -24,8 +25,8 @@ for name in ('PingHost', 'SSDPAddress'):
     ET.SubElement(root, 'value', name=name, type='string').text = '127.0.0.1'
 ET.ElementTree(root).write(path)
 PY
-python3 "$root/stubs/router.py" > /dev/null &
+python3 "$root/stubs/router.py" ${ROUTER_ARGS:-} > /dev/null &
 router=$!
-trap 'kill $router' EXIT
+trap 'kill $router 2> /dev/null || true' EXIT
 export MONO_IOMAP=all LD_LIBRARY_PATH="$root/stubs/lib" PATH="$root/stubs/bin:$PATH"
 mono Wizard.exe "$@"
