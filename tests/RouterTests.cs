@@ -155,6 +155,12 @@ public class RouterTests : RouterFixture
             watcher.Start();
             Assert.Equal(2u, router.RetrieveRouterInfo(IntPtr.Zero));
             Assert.Equal("", Settings.Read("LoginFail"));
+
+            // A script that does not decrypt is not run.
+            File.WriteAllText(script, "not an encrypted script, but long enough");
+            File.Delete(Path.Combine(Folder, "wscript.log"));
+            Assert.Equal(1u, router.RetrieveRouterInfo(IntPtr.Zero));
+            Assert.False(File.Exists(Path.Combine(Folder, "wscript.log")));
         }
         finally { File.Delete(script); }
     }

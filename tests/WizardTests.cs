@@ -217,12 +217,13 @@ public class WizardTests : RouterFixture
     }
 
     [Fact]
-    public void OobeWwanGoesOnWhateverTheAnswer()
+    public void OobeWwanFinishesWhenNoHelpIsNeeded()
     {
+        Assert.Equal(new[] { "question: doYouNeedHelp", "message: ProcessFinished" }, Run(EntryPoint.oobeWwan, "No"));
         Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
-        Assert.Equal(new[] { "question: doYouNeedHelp", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWwan, "No"));
+        Assert.Equal(new[] { "question: doYouNeedHelp", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWwan, "YesOk"));
     }
 
     [Fact]
@@ -241,6 +242,8 @@ public class WizardTests : RouterFixture
     {
         Air.Set("switch off");
         Assert.Equal(new[] { "question: turnOnSwitch", "message: ProcessFinished" }, Run(EntryPoint.checkHardwareSwitch, "Cancelled"));
+        // An answer the page does not offer ends the flow too.
+        Assert.Equal(new[] { "question: turnOnSwitch", "message: ProcessFinished" }, Run(EntryPoint.checkHardwareSwitch, "No"));
     }
 
     [Fact]
@@ -258,6 +261,26 @@ public class WizardTests : RouterFixture
         Air.Set(Air.Standard);
         Assert.Equal(new[] { "question: showNetworkList", "question: howToConfigurePassword", "message: mainMenu" },
             Run(EntryPoint.networkList, "@Plain YesOk", "Cancelled"));
+    }
+
+    [Fact]
+    public void KeyConnectionThatDropsAsksForTheKeyAgain()
+    {
+        Air.Set(Air.Standard);
+        Ping("127.0.0.1");
+        // The connection drops half a second after the key joined the network.
+        ConnectionSetup.MessageHandlerDelegate drop = message =>
+        {
+            if (message == Message.waitingSystemCreatingConnection)
+                ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(500); Air.Set(Air.Standard); });
+        };
+        Setup.MessageEvent += drop;
+        try
+        {
+            Assert.Equal(new[] { "question: showNetworkList", "question: howToConfigurePassword", Waiting, "question: howToConfigurePassword", "message: mainMenu" },
+                Run(EntryPoint.networkList, "@Plain YesOk", "#plainkey1 YesOk", "Cancelled"));
+        }
+        finally { Setup.MessageEvent -= drop; }
     }
 
     [Fact]

@@ -397,10 +397,12 @@ namespace ConnectionSetupBL
                     break;
 
                 case EntryPoint.oobeWwan:
-                    // The answer is ignored. MainProcess runs whatever the user chose.
                     FireQuestionEvent(Question.doYouNeedHelp);
 
-                    MainProcess();
+                    if (TheUserSelection == UserSelection.No)
+                        FireMessageEvent(Message.ProcessFinished);
+                    else
+                        MainProcess();
                     break;
 
                 case EntryPoint.networkList:
@@ -506,6 +508,7 @@ namespace ConnectionSetupBL
             }
             catch (Exception)
             {
+                FireMessageEvent(Message.ProcessFinished);
             }
         }
 
@@ -1289,8 +1292,7 @@ namespace ConnectionSetupBL
             else
             {
                 // Any answer other than None, UsingCableConnection or Cancelled ends up here. The
-                // callers' catch-all handlers swallow this exception, which ends the flow without
-                // a message.
+                // callers' catch-all handlers end the flow with ProcessFinished.
                 throw (new Exception("Invalid choice!"));
             }            
 
@@ -1639,8 +1641,13 @@ namespace ConnectionSetupBL
                         }
                     }
 
-                    // Resolved is reported even if the five one-second checks never see the access
-                    // point connected.
+                    // When the five one-second checks never see the access point connected, the
+                    // key is asked for again.
+                    if (!bIsAPConnected)
+                    {
+                        return ConnectWithSecurityKey();
+                    }
+
                     fr = FuncResult.resolved;
                 }
             }
@@ -1760,6 +1767,7 @@ namespace ConnectionSetupBL
             }
             catch (Exception)
             {
+                FireMessageEvent(Message.ProcessFinished);
             }
         }
 
@@ -1853,6 +1861,7 @@ namespace ConnectionSetupBL
             }
             catch (Exception)
             {
+                FireMessageEvent(Message.ProcessFinished);
             }
         }
 

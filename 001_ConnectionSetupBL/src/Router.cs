@@ -111,13 +111,14 @@ namespace ConnectionSetupBL
         /// 
         /// Return
         ///  0 => success
-        ///  1 => encrypted file not found
+        ///  1 => encrypted file not found or not decrypted
         ///  2 => cann't login
         /// </summary>
         public uint RetrieveRouterInfo(IntPtr IEHandle)
         {
-            // Returns 1 when no encrypted script exists for the matched model; Filename comes from
-            // the catalogue entry chosen in FindRouter or GetRouterSetting.
+            // Returns 1 when no encrypted script exists for the matched model or it cannot be
+            // decrypted; Filename comes from the catalogue entry chosen in FindRouter or
+            // GetRouterSetting.
             String filename = appStartPath + @"\routers" + @"\" + myRouterInfo.Filename + ".enc";
             String delimiter = " ";
             String quotes = "\"";
@@ -133,7 +134,8 @@ namespace ConnectionSetupBL
 
             BravafenMiscUtils.Delay(3000);
 
-            DecryptFile(filename, tempVBS);
+            if (!DecryptFile(filename, tempVBS))
+                return 1;
 
             // The script runs under the Windows script host in batch mode (//B) with a 30 second
             // limit (//T:30); the window handle and the router URL, user name and password follow
@@ -952,6 +954,7 @@ namespace ConnectionSetupBL
                 break;
             }
 
+            sockfd.Close();
             return outputstring;
         }
 
