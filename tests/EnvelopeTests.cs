@@ -72,6 +72,7 @@ public class EnvelopeTests
         Assert.Empty(reader.Events);
         Assert.Null(XMLQuick.GetSrcPluginName("not xml"));
         Assert.Empty(XMLQuick.GetDestPluginNames("not xml"));
+        Assert.Null(XMLQuick.GetDestIPCAddress("not xml"));
     }
 
     [Fact]

@@ -15,6 +15,7 @@ namespace Jalvonex.Utilities
 			//first get the original xml as text
 			StreamReader reader = new StreamReader( "test2.xml");
 			string message = reader.ReadToEnd();
+			reader.Close();
 			
 			Console.WriteLine("---------------------------------------");
 			Console.WriteLine("Original XML:");

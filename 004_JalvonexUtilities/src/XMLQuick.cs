@@ -133,6 +133,11 @@ namespace Jalvonex.Utilities
 		/// <param name="xmlMessage">the message being read.</param>
 		public static string GetDestIPCAddress(string xmlMessage)
 		{
+			//a message without a readable dest plugin mgr name has no address
+			if(GetDestPluginMgrName(xmlMessage) == null)
+			{
+				return null;
+			}
 			//if the plugin mgr name already starts with ipc it is used as is
 			if(GetDestPluginMgrName(xmlMessage).StartsWith("ipc://"))
 			{
