@@ -9,7 +9,8 @@
  * FindWindowW finds it by that title, and SendMessageW's WM_SETTEXT retitles it (printed to
  * standard error).
  * The taskbar is 1920x1080 pixels' bottom edge, 40 pixels high, unless TASKBAR_EDGE (left, top,
- * right, bottom), TASKBAR_SIZE and TASKBAR_AUTOHIDE (1) say otherwise.
+ * right, bottom), TASKBAR_SIZE and TASKBAR_AUTOHIDE (1) say otherwise. A call whose APPBARDATA does
+ * not give the structure's size in cbSize, as Windows asks, fails.
  * The user's UI languages come from LANGUAGE (colon-separated) or LANG, the system's are en-US.
  */
 #include <stdint.h>
@@ -99,6 +100,7 @@ uintptr_t SHAppBarMessage(DWORD message, APPBARDATA *data)
 {
     const char *edge = getenv("TASKBAR_EDGE"), *size = getenv("TASKBAR_SIZE"), *hide = getenv("TASKBAR_AUTOHIDE");
     int n = size ? atoi(size) : 40;
+    if (data->cbSize != sizeof *data) return 0;
     if (message == ABM_GETSTATE)
         return ABS_ALWAYSONTOP | (hide && strcmp(hide, "1") == 0 ? ABS_AUTOHIDE : 0);
     if (message != ABM_GETTASKBARPOS) return 0;

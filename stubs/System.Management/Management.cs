@@ -13,7 +13,7 @@ namespace System.Management
     /// A run adds devices by listing their instance paths, one a line, in the file named by the
     /// environment variable USB_DEVICES_FILE.
     /// </summary>
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private readonly string _query;
 
@@ -37,6 +37,10 @@ namespace System.Management
                 }
             }
             return new ManagementObjectCollection(objects);
+        }
+
+        public void Dispose()
+        {
         }
 
         private static string Read(string folder, string name)
@@ -73,7 +77,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> _objects;
 
@@ -85,6 +89,10 @@ namespace System.Management
         public IEnumerator GetEnumerator()
         {
             return _objects.GetEnumerator();
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -20,13 +20,13 @@ namespace Jalvonex.Utilities
         static public bool IsDeviceExist(string[] rDeviceID)
         {
             
-            ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_USBControllerDevice");
+            using ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_USBControllerDevice");
             ManagementObjectCollection collection;
             bDeviceExistEX = false;
 
             try
             {
-                collection = query.Get();
+                using (collection = query.Get())
                 foreach (ManagementObject mo in collection)
                 {
                     // Dependent holds the WMI object path of the attached device, so IDs are
@@ -62,13 +62,13 @@ namespace Jalvonex.Utilities
         static public bool IsDeviceExist(string rDeviceID)
         {
 
-            ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_USBControllerDevice");
+            using ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_USBControllerDevice");
             ManagementObjectCollection collection;
             bDeviceExistEX = false;
 
             try
             {
-                collection = query.Get();
+                using (collection = query.Get())
                 foreach (ManagementObject mo in collection)
                 {
                     string sMoDependent = mo["Dependent"].ToString();

@@ -74,7 +74,7 @@ namespace Jalvonex.Utilities
 		{
 			object ret;
 			RegistryKey rk = baseRegistryKey;
-			RegistryKey sk1 = rk.OpenSubKey(subKey);
+			using RegistryKey sk1 = rk.OpenSubKey(subKey);
 
 			if (sk1 == null)
 			{
@@ -110,7 +110,7 @@ namespace Jalvonex.Utilities
 				RegistryKey rk = baseRegistryKey;
 				// CreateSubKey creates the path if it is absent, so a write never needs the key to
 				// exist beforehand.
-				RegistryKey sk1 = rk.CreateSubKey(subKey);
+				using RegistryKey sk1 = rk.CreateSubKey(subKey);
 
 				sk1.SetValue(KeyName, Value);
 				return true;
@@ -131,7 +131,7 @@ namespace Jalvonex.Utilities
 			{
 				RegistryKey rk = baseRegistryKey;
 				// The subkey is created if absent before its value is deleted.
-				RegistryKey sk1 = rk.CreateSubKey(subKey);
+				using RegistryKey sk1 = rk.CreateSubKey(subKey);
 				if (sk1 == null)
 				{
 					return true;
@@ -160,7 +160,7 @@ namespace Jalvonex.Utilities
 			try
 			{
 				RegistryKey rk = baseRegistryKey;
-				RegistryKey sk1 = rk.OpenSubKey(subKey);
+				using RegistryKey sk1 = rk.OpenSubKey(subKey);
 
 				return sk1.SubKeyCount;
 			}
@@ -178,7 +178,7 @@ namespace Jalvonex.Utilities
 			try
 			{
 				RegistryKey rk = baseRegistryKey;
-				RegistryKey sk1 = rk.OpenSubKey(subKey);
+				using RegistryKey sk1 = rk.OpenSubKey(subKey);
 				if (sk1 != null)
 				{
 					rk.DeleteSubKeyTree(subKey);
@@ -195,7 +195,7 @@ namespace Jalvonex.Utilities
 		public bool KeyExist()
 		{
 			RegistryKey rk = baseRegistryKey;
-			RegistryKey sk1 = rk.OpenSubKey(subKey);
+			using RegistryKey sk1 = rk.OpenSubKey(subKey);
 
 			if (sk1 == null)
 			{
@@ -238,7 +238,7 @@ namespace Jalvonex.Utilities
 		public string GetSubKeyValue(string ValueName)
 		{
 			RegistryKey rk = baseRegistryKey;
-			RegistryKey sk1 = rk.OpenSubKey(subKey);
+			using RegistryKey sk1 = rk.OpenSubKey(subKey);
 
 			try
 			{

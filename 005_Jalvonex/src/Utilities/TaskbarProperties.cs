@@ -77,6 +77,7 @@ namespace Jalvonex.Utilities
         {
 
             APPBARDATA abd = new APPBARDATA();
+            abd.cbSize = Marshal.SizeOf(abd);
             height = 0;
             taskBarEdge = TaskBarEdge.Bottom;
             autoHide = false;
@@ -114,6 +115,7 @@ namespace Jalvonex.Utilities
 
             //This checks if the taskbar is set to auto-hide.
             abd = new APPBARDATA();
+            abd.cbSize = Marshal.SizeOf(abd);
             // The result is a bit set: 1 means auto-hide and 2 means always on top. Any unlisted
             // value leaves autoHide false.
             uint ret = SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref abd);

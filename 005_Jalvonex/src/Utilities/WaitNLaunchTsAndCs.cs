@@ -37,6 +37,9 @@ namespace Jalvonex.Utilities
                 {
                     if (!LaunchTsAndCs()) //just some flag that gets set after installing the application, so that we don't show this page more than once - not necssary but it is setting things right.
                         return false;
+                    // A watcher told to stop ends before the new one starts, so it cannot miss the stop.
+                    if (CheckForInternetConnectionThread != null)
+                        CheckForInternetConnectionThread.Join();
                     CheckForInternetConnectionThread = new Thread(new ThreadStart(CheckForInternetConnection)); // creates a new thread for the function CheckForInternetConnection()
                     CheckForInternetConnectionThread.Name = "Thead to wait for an internet connection so we can show latest Ts and Cs";
                     bThreadRunning = true;
@@ -197,8 +200,8 @@ namespace Jalvonex.Utilities
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(webpageURL);
             // A non-success HTTP status makes GetResponse throw WebException, which the caller
             // turns into false.
-            HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-            Stream stream = httpWebResponse.GetResponseStream();
+            using HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            using Stream stream = httpWebResponse.GetResponseStream();
 
             // Read the webpage into a StringBuilder
             while (true)

@@ -54,9 +54,9 @@ namespace Jalvonex.Utilities.OneInstance
 
         private static void SwitchToCurrentInstance()
         {
-            IntPtr hWnd = GetCurrentInstanceWindowHandle();
             try
             {
+                IntPtr hWnd = GetCurrentInstanceWindowHandle();
                 if (hWnd != System.IntPtr.Zero)
                 {
 
