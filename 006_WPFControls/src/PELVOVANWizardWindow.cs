@@ -42,6 +42,7 @@ namespace WPFControls
 
         protected override void OnSourceInitialized(EventArgs e)
         {
+            base.OnSourceInitialized(e);
             // A margin of -1 on all sides asks for glass over the whole client area; the result is
             // ignored, so without composition the window stays plain.
             GlassHelper.ExtendGlassFrame(this, new Thickness(-1));
@@ -217,8 +218,8 @@ namespace WPFControls
                 wizard.CurrentPage.RaisePageLeaving();
             }
             // The new index is within range because coercion rejects anything at or beyond
-            // Pages.Count.
-            wizard.CurrentPage = wizard.Pages[(int)e.NewValue];
+            // Pages.Count; -1 leaves no page.
+            wizard.CurrentPage = (int)e.NewValue >= 0 ? wizard.Pages[(int)e.NewValue] : null;
             if (wizard.CurrentPage != null)
                 wizard.CurrentPage.RaisePageShowing();
         }

@@ -236,7 +236,7 @@ public class WiFiUtils
         bool flag2 = string.IsNullOrEmpty(text);
         if (flag2 == !flag && text.Length >= 2 && !text.Contains("0.0.0.0"))
         {
-            Ping ping = new Ping();
+            using Ping ping = new Ping();
             PingOptions pingOptions = new PingOptions();
             pingOptions.DontFragment = true;
             // 32-byte payload, ASCII gives one byte per character.
