@@ -22,6 +22,9 @@ namespace Start
     public static class Program
     {
         private static ObservableCollection<NetworkProfile> _shownNetworks;
+        // Set on the way out: Mono aborts the flow thread still waiting for an answer, and the flow
+        // reports that as ProcessFinished, which no user saw.
+        private static bool _exiting;
 
         public static int Main(string[] args)
         {
@@ -43,6 +46,8 @@ namespace Start
             var finished = new ManualResetEvent(false);
             setup.MessageEvent += message =>
             {
+                if (_exiting)
+                    return;
                 Console.WriteLine("message: " + message);
                 events.Set();
                 if (message == Message.ProcessFinished || message == Message.ProcessClosed)
@@ -94,6 +99,7 @@ namespace Start
                 {
                 }
             }
+            _exiting = true;
             return 0;
         }
 
