@@ -133,21 +133,22 @@ namespace Jalvonex.Utilities
 		/// <param name="xmlMessage">the message being read.</param>
 		public static string GetDestIPCAddress(string xmlMessage)
 		{
+			string mgrName = GetDestPluginMgrName(xmlMessage);
 			//a message without a readable dest plugin mgr name has no address
-			if(GetDestPluginMgrName(xmlMessage) == null)
+			if(mgrName == null)
 			{
 				return null;
 			}
 			//if the plugin mgr name already starts with ipc it is used as is
-			if(GetDestPluginMgrName(xmlMessage).StartsWith("ipc://"))
+			if(mgrName.StartsWith("ipc://"))
 			{
-				return GetDestPluginMgrName(xmlMessage);
+				return mgrName;
 			}
 			else//if not build the ipc address
 			{
 				string IPC = "ipc://";
 				
-				IPC = IPC + GetDestPluginMgrName(xmlMessage);
+				IPC = IPC + mgrName;
 				
 				//pend the Jalvonex
 				IPC = IPC + "/Jalvonex";
