@@ -206,24 +206,16 @@ public class WizardTests : RouterFixture
         Assert.Equal(new[] { "question: showNetworkList", "message: ProcessFinished" }, Run(EntryPoint.chooseDifferentNetwork, "Cancelled"));
     }
 
-    [Fact]
-    public void OobeWifiAsksToContinue()
+    [Theory]
+    [InlineData(EntryPoint.oobeWifi, "question: oobeContinue")]
+    [InlineData(EntryPoint.oobeWwan, "question: doYouNeedHelp")]
+    public void OobeFinishesOnNoAndGoesOnOnYes(EntryPoint entry, string question)
     {
-        Assert.Equal(new[] { "question: oobeContinue", "message: ProcessFinished" }, Run(EntryPoint.oobeWifi, "No"));
+        Assert.Equal(new[] { question, "message: ProcessFinished" }, Run(entry, "No"));
         Air.Set(Air.Standard);
         Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
         Ping("127.0.0.1");
-        Assert.Equal(new[] { "question: oobeContinue", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWifi, "YesOk"));
-    }
-
-    [Fact]
-    public void OobeWwanFinishesWhenNoHelpIsNeeded()
-    {
-        Assert.Equal(new[] { "question: doYouNeedHelp", "message: ProcessFinished" }, Run(EntryPoint.oobeWwan, "No"));
-        Air.Set(Air.Standard);
-        Air.WindowsConnects("Home", "WPA2PSK", "AES", "homekey123");
-        Ping("127.0.0.1");
-        Assert.Equal(new[] { "question: doYouNeedHelp", Waiting, "question: congratulations" }, Run(EntryPoint.oobeWwan, "YesOk"));
+        Assert.Equal(new[] { question, Waiting, "question: congratulations" }, Run(entry, "YesOk"));
     }
 
     [Fact]
