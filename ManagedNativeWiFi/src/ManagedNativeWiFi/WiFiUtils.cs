@@ -200,52 +200,31 @@ public class WiFiUtils
     [return: MarshalAs(UnmanagedType.U1)]
     public bool GatewayAddress()
     {
-        bool flag = true;
-        string text = null;
+        string gateway = null;
         // Every interface is visited, so the gateway kept is the last one found on the last
         // wireless adapter that is up.
-        IEnumerator enumerator = NetworkInterface.GetAllNetworkInterfaces().GetEnumerator();
-        if (enumerator.MoveNext())
+        foreach (NetworkInterface networkInterface in NetworkInterface.GetAllNetworkInterfaces())
         {
-            NetworkInterface networkInterface;
-            do
+            if (networkInterface.OperationalStatus == OperationalStatus.Up && networkInterface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
             {
-                networkInterface = (NetworkInterface)enumerator.Current;
-                if (networkInterface.OperationalStatus == OperationalStatus.Up && networkInterface.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
+                foreach (GatewayIPAddressInformation gatewayIPAddressInformation in networkInterface.GetIPProperties().GatewayAddresses)
                 {
-                    GatewayIPAddressInformationCollection gatewayAddresses = networkInterface.GetIPProperties().GatewayAddresses;
-                    if (gatewayAddresses.Count > 0)
-                    {
-                        IEnumerator enumerator2 = gatewayAddresses.GetEnumerator();
-                        if (enumerator2.MoveNext())
-                        {
-                            do
-                            {
-                                GatewayIPAddressInformation gatewayIPAddressInformation = (GatewayIPAddressInformation)enumerator2.Current;
-                                // Overwritten on each pass; only the final gateway address of the
-                                // final matching adapter survives.
-                                text = gatewayIPAddressInformation.Address.ToString();
-                            }
-                            while (enumerator2.MoveNext());
-                        }
-                    }
+                    // Overwritten on each pass; only the final gateway address of the final
+                    // matching adapter survives.
+                    gateway = gatewayIPAddressInformation.Address.ToString();
                 }
             }
-            while (enumerator.MoveNext());
         }
-        bool flag2 = string.IsNullOrEmpty(text);
-        if (flag2 == !flag && text.Length >= 2 && !text.Contains("0.0.0.0"))
+        if (!string.IsNullOrEmpty(gateway) && gateway.Length >= 2 && !gateway.Contains("0.0.0.0"))
         {
             using Ping ping = new Ping();
             PingOptions pingOptions = new PingOptions();
             pingOptions.DontFragment = true;
             // 32-byte payload, ASCII gives one byte per character.
-            string text2 = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
-            byte[] buffer;
-            buffer = Encoding.ASCII.GetBytes(text2);
+            byte[] buffer = Encoding.ASCII.GetBytes("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa");
             // Waits at most 1000 ms. Any status other than Success, including a timeout, yields
             // false; a ping failure that throws is not caught here.
-            return ping.Send(text, 1000, buffer, pingOptions).Status == IPStatus.Success;
+            return ping.Send(gateway, 1000, buffer, pingOptions).Status == IPStatus.Success;
         }
         // Also returned when no wireless adapter is up or none has a gateway.
         return false;

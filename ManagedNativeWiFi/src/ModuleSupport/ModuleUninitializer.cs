@@ -59,25 +59,11 @@ namespace ModuleSupport
                 // The same lock as AddHandler, so no handler is pushed while the list is being
                 // walked.
                 Monitor.Enter(@lock, ref lockTaken);
-                IEnumerator enumerator = GetEnumerator();
-                try
+                foreach (EventHandler eventHandler in this)
                 {
-                    while (enumerator.MoveNext())
-                    {
-                        EventHandler eventHandler = (EventHandler)enumerator.Current;
-                        // A handler that throws stops the remaining handlers; the lock is still
-                        // released.
-                        eventHandler(source, arguments);
-                    }
-                }
-                finally
-                {
-                    IEnumerator enumerator2 = enumerator;
-                    IDisposable disposable = enumerator2 as IDisposable;
-                    if (disposable != null)
-                    {
-                        disposable.Dispose();
-                    }
+                    // A handler that throws stops the remaining handlers; the lock is still
+                    // released.
+                    eventHandler(source, arguments);
                 }
             }
             finally
