@@ -4,37 +4,37 @@ namespace Jalvonex.ImportedDLL
 {
 	public class SuDLL
 	{
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern SuDLL.SONY_UTILS_HANDLE SuOpen(int hWnd, uint dwRequest);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern SONY_UTILS_HANDLE SuOpen(int hWnd, uint dwRequest);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuClose(SuDLL.SONY_UTILS_HANDLE hSonyUtilis);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuClose(SONY_UTILS_HANDLE hSonyUtilis);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuCallDriverDWORD(SuDLL.SONY_UTILS_HANDLE hSonyUtils, uint dwType, ref uint pdwParams);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuCallDriverDWORD(SONY_UTILS_HANDLE hSonyUtils, uint dwType, ref uint pdwParams);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern uint SuGetLastErrorCode(SuDLL.SONY_UTILS_HANDLE hSonyUtils);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern uint SuGetLastErrorCode(SONY_UTILS_HANDLE hSonyUtils);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuSetPowerState(SuDLL.SONY_UTILS_HANDLE hSonyUtils, uint dwState);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuSetPowerState(SONY_UTILS_HANDLE hSonyUtils, uint dwState);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuSetDefaultPowerState(SuDLL.SONY_UTILS_HANDLE hSonyUtils, uint dwState);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuSetDefaultPowerState(SONY_UTILS_HANDLE hSonyUtils, uint dwState);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SendDebugCommand(SuDLL.SONY_UTILS_HANDLE hSonyUtils, uint dwEventType, uint dwData);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SendDebugCommand(SONY_UTILS_HANDLE hSonyUtils, uint dwEventType, uint dwData);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuGetMachineID(SuDLL.SONY_UTILS_HANDLE hSonyUtils, ref uint pdwMachineID);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuGetMachineID(SONY_UTILS_HANDLE hSonyUtils, ref uint pdwMachineID);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern bool SuGetMachineInfo(SuDLL.SONY_UTILS_HANDLE hSonyUtils, uint dwMachineInfoNo, ref uint pdwMachineInfo);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern bool SuGetMachineInfo(SONY_UTILS_HANDLE hSonyUtils, uint dwMachineInfoNo, ref uint pdwMachineInfo);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
-		public static extern byte SuSXBIOS_Call(SuDLL.SONY_UTILS_HANDLE hSonyUtils, ref SuDLL.SU_SXBIOS_ARGS pArgs);
+		[DllImport(BravafenUtilsDLLName)]
+		public static extern byte SuSXBIOS_Call(SONY_UTILS_HANDLE hSonyUtils, ref SU_SXBIOS_ARGS pArgs);
 
-		[DllImport("C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll")]
+		[DllImport(BravafenUtilsDLLName)]
 		public static extern bool SuSetLogFilter(uint dwType);
 
 		private const string BravafenUtilsDLLName = "C:\\Program Files\\Common Files\\Sony Shared\\Sony Utilities\\BravafenUtils.dll";

@@ -128,8 +128,7 @@ namespace Jalvonex.Utilities
                 case (int)ABState.ABS_AUTOHIDE:
                     autoHide = true;
                     break;
-                // 3 means both bits are set.
-                case ((int)ABState.ABS_ALWAYSONTOP + (int)ABState.ABS_AUTOHIDE):
+                case (int)ABState.ABS_AUTOHIDEANDONTOP:
                     autoHide = true;
                     break;
                 case (int)ABState.ABS_MANUAL:

@@ -67,7 +67,6 @@ namespace Jalvonex.Utilities
 
             try
             {
-                bool cons;
                 do
                 {
                     Console.WriteLine("Waiting 8 seconds before check for internet connection");
@@ -79,9 +78,8 @@ namespace Jalvonex.Utilities
                             return;
                         Thread.Sleep(500);
                     }
-                    cons = IsConnected();
-                    connected = cons;
-                } while (!cons);
+                    connected = IsConnected();
+                } while (!connected);
 
             }
             catch
