@@ -89,9 +89,6 @@ namespace WPFControls
             if (hwnd == IntPtr.Zero)
                 throw new InvalidOperationException("The Window must be shown before extending glass.");
 
-            SolidColorBrush solid = new SolidColorBrush(Colors.Red);
-            solid.Opacity = .5;
-
             // Set the background to transparent to catch mouse messages
             window.Background = Brushes.Transparent;
             // Both the WPF background and the composition target must be transparent, or the
