@@ -12,7 +12,7 @@ namespace ConnectionSetupBL
     public class AvailableNetworkListManager
     {
         ObservableCollection<NetworkProfile> _profileList = null;
-        ObservableCollection<NetworkProfile> _profileList1 = null;
+        ObservableCollection<NetworkProfile> _connectedProfileList = null;
         public NetworkProfile[] PublicWiFiList;
         public NetworkProfile[] PublicWiFiWithNoPasswordList;
         public NetworkProfile[] PublicWiFiWithPasswordList;
@@ -90,7 +90,7 @@ namespace ConnectionSetupBL
                 }
             }
             networkArray.Sort();
-            _profileList1 = new ObservableCollection<NetworkProfile>(networkArray);
+            _connectedProfileList = new ObservableCollection<NetworkProfile>(networkArray);
         }               
         
 
@@ -128,11 +128,11 @@ namespace ConnectionSetupBL
         public string GetSsidNetworkConnected()
         {
             SearchSsidList();
-            if (_profileList1 == null)
+            if (_connectedProfileList == null)
             {
                 return null;
             }
-            foreach (NetworkProfile profile in _profileList1)
+            foreach (NetworkProfile profile in _connectedProfileList)
             {
                 if (profile.IsConnected)
                 {
@@ -148,11 +148,11 @@ namespace ConnectionSetupBL
         public NetworkProfile WifiNetworkConnected()
         {
             SearchSsidList();
-            if (_profileList1 == null)
+            if (_connectedProfileList == null)
             {
                 return null;
             }
-            foreach (NetworkProfile profile in _profileList1)
+            foreach (NetworkProfile profile in _connectedProfileList)
             {
                 if (profile.IsConnected)
                 {

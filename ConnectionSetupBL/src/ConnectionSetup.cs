@@ -172,9 +172,7 @@ namespace ConnectionSetupBL
                     // 8-byte header holding the two DWORD counts: a 16-byte Guid, 256 UTF-16 chars
                     // (512 bytes) and a 4-byte state. Item 2 therefore starts at 8 + 2*532 = 1072.
                     var pItemList = new IntPtr(pList.ToInt64() + ((i * 532) + 8));
-                    var wii = new WLAN_INTERFACE_INFO();
-                    wii = (WLAN_INTERFACE_INFO) Marshal.PtrToStructure(pItemList, typeof (WLAN_INTERFACE_INFO));
-                    InterfaceInfo[i] = wii;
+                    InterfaceInfo[i] = (WLAN_INTERFACE_INFO) Marshal.PtrToStructure(pItemList, typeof (WLAN_INTERFACE_INFO));
                 }
             }
         }
@@ -934,7 +932,7 @@ namespace ConnectionSetupBL
             bool isCongratulationsShown = false;
             bool bIsAPConnected = false;
 
-            bool m = true;
+            bool bIsFirstTimeAskingConfigureStart = true;
 
             if (CheckLanguageAndRegion())
             {
@@ -945,7 +943,7 @@ namespace ConnectionSetupBL
                 // repeat the same question.
                 while (true)
                 {
-                    if (m)
+                    if (bIsFirstTimeAskingConfigureStart)
                     {
                         FireQuestionEvent(Question.vwwConfigureStart);
                     }
@@ -963,7 +961,7 @@ namespace ConnectionSetupBL
                             break;
                         }
                     
-                        m = false;
+                        bIsFirstTimeAskingConfigureStart = false;
                     }
                     else if (TheUserSelection == UserSelection.Cancelled)
                     {
@@ -1328,9 +1326,9 @@ namespace ConnectionSetupBL
             var sRequiredPath = @"SOFTWARE\Sony Corporation\PELVOVAN Care";
             // The 64-bit registry view is opened explicitly, so a 32-bit process reads the native
             // key rather than the redirected one.
-            RegistryKey regKey32Bit = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+            RegistryKey regKey64Bit = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
 
-            using (RegistryKey key = regKey32Bit.OpenSubKey(sRequiredPath))
+            using (RegistryKey key = regKey64Bit.OpenSubKey(sRequiredPath))
             {
                 if (key != null)
                 {
@@ -1983,17 +1981,16 @@ namespace ConnectionSetupBL
             {
                 AvailableNetworkListManager anlManager = AvailableNetworkListManager.GetInstance();
                 NetworkProfile networkProfile = anlManager.WifiNetworkConnected();
-                bool bDoesProfileExist = false;
+                bool bIsProfileUnsaved = false;
                 if (networkProfile != null)
                 {
                     ConnectionProfile.WifiProfileManager wifiProfileMgr = ConnectionProfile.WifiProfileManager.GetInstance();
-                    // The name reads the opposite way: the flag is true when the connected network
-                    // has no saved profile yet, and that is the case that leads to the save
-                    // prompt.
-                    bDoesProfileExist = !wifiProfileMgr.DoesProfileExist(networkProfile);
+                    // True when the connected network has no saved profile yet, the case that
+                    // leads to the save prompt.
+                    bIsProfileUnsaved = !wifiProfileMgr.DoesProfileExist(networkProfile);
                 }
 
-                if (bDoesProfileExist)
+                if (bIsProfileUnsaved)
                 {
                     // When the network is unsecured the user is asked before anything is saved. A
                     // secured network is saved without asking. In both cases SaveUnsecureNetwork

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Resources;
 using System.Globalization;
 using System.Runtime.InteropServices;
@@ -130,7 +129,6 @@ namespace ConnectionSetupBL
                 {
                     _selectedCulture = cn;
                     _selectedResourceSet = rs;
-                    new StringBuilder("The chosen Language is: " + langs[i]);
                     break;
                 }
             }
@@ -168,33 +166,16 @@ namespace ConnectionSetupBL
         {
             ResourceSet rs = null;
             CultureInfo c = null;
-            StringBuilder info;
-            int i;
 
             var m_userPreferLangList = GetUserPreferredUILanguageList();
             var arrayUserPreferedLanguages = m_userPreferLangList.Split(new[] { '\0' });
-
-            info = new StringBuilder("User Preferred UI Languages: ");
-            for (i = 0; i < arrayUserPreferedLanguages.Length; i++)
-            {
-                info.Append(arrayUserPreferedLanguages[i]);
-                info.Append("; ");
-            }
 
             rs = GetResourceSetFromLanguages(arrayUserPreferedLanguages, rm);
 
             if (rs == null)
             {
-                StringBuilder info2;
                 var systemPreferLangList = GetSystemPreferredUILanguageList();
                 var arraySystemPreferedLanguages = systemPreferLangList.Split(new[] { '\0' });
-
-                info2 = new StringBuilder("System Preferred UI Languages: ");
-                for (i = 0; i < arraySystemPreferedLanguages.Length; i++)
-                {
-                    info2.Append(arraySystemPreferedLanguages[i]);
-                    info2.Append("; ");
-                }
 
                 rs = GetResourceSetFromLanguages(arraySystemPreferedLanguages, rm);
             }

@@ -28,8 +28,8 @@ namespace ConnectionSetupBL
         private const String ProgramData = @"C:\ProgramData\Sony Corporation\PELVOVAN Easy Connect";
         private const int ERROR_OFFSET = 0x70000000;
 
-        private String tempVBS = @"C:\ProgramData\Sony Corporation\PELVOVAN Easy Connect" + @"\test.vbs";
-        private String ProfileXML = @"C:\ProgramData\Sony Corporation\PELVOVAN Easy Connect" + @"\profile.xml";
+        private String tempVBS = ProgramData + @"\test.vbs";
+        private String ProfileXML = ProgramData + @"\profile.xml";
 
         public NetworkProfile ConnectionProfile;
         public static RouterInfo myRouterInfo;
